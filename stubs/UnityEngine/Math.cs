@@ -86,7 +86,7 @@ namespace UnityEngine
             {
                 // Rows of the rotation matrix Ry * Rx * Rz that the angles come from.
                 Vector3 c0 = this * new Vector3(1, 0, 0), c1 = this * new Vector3(0, 1, 0), c2 = this * new Vector3(0, 0, 1);
-                float sx = Mathf.Clamp(-c2.y, -1, 1), ex, ey, ez = 0;
+                float sx = Mathf.Clamp(-c2.y, -1, 1), ex, ey, ez;
                 ex = (float)Math.Asin(sx);
                 if (Math.Abs(sx) < 0.9999f)
                 {
@@ -95,7 +95,9 @@ namespace UnityEngine
                 }
                 else
                 {
-                    ey = sx > 0 ? (float)Math.Atan2(c1.x, c0.x) : (float)Math.Atan2(-c1.x, c0.x);
+                    // Gimbal lock: y and z turn about the same axis, so the turn is all put in z.
+                    ey = 0;
+                    ez = (float)Math.Atan2(-c1.x, c0.x);
                     ex = sx > 0 ? Mathf.PI / 2 : -Mathf.PI / 2;
                 }
                 return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
@@ -106,7 +108,7 @@ namespace UnityEngine
         {
             a %= 360f;
             if (a < 0) a += 360f;
-            return a >= 359.9995f ? 0 : a;
+            return a >= 359.9995f ? 0 : a + 0f;
         }
     }
 

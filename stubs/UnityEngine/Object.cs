@@ -19,6 +19,9 @@ namespace UnityEngine
 
         public override string ToString() => name;
 
+        /// <summary>False once destroyed, as Unity's objects test.</summary>
+        public static implicit operator bool(Object exists) => !ReferenceEquals(exists, null) && !exists.destroyed;
+
         public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
