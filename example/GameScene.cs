@@ -167,7 +167,7 @@ namespace Example
                 GameObject slot = RingPiece("Slot" + i, broken.transform, i, 0.8f);
                 for (int p = 0; p < 8; p++)
                 {
-                    Mesh("Mesh", Go("Piece" + p, slot.transform).transform, segment);
+                    Mesh("Mesh", Go("Piece" + p, slot.transform, false).transform, segment);
                 }
             }
             GameObject outer = Go("OuterCircle", root.transform);

@@ -104,5 +104,6 @@ public class Ball : MonoBehaviour
     public void setGolden(Material toBeUsedMaterial)
     {
         isGolden = true;
+        this.toBeUsedMaterial = toBeUsedMaterial;
     }
 }

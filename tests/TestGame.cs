@@ -10,9 +10,11 @@ public sealed class TestGame : IDisposable
     public GameScene scene;
     public CommandRunner runner;
 
-    public TestGame(string prefsPath = null)
+    /// <summary>storedPrefs, such as "LEVEL=3", are written to the prefs file before the start.</summary>
+    public TestGame(string prefsPath = null, string storedPrefs = null)
     {
         prefs = prefsPath ?? Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        if (storedPrefs != null) File.WriteAllText(prefs, storedPrefs);
         scene = new GameScene(prefs);
         runner = new CommandRunner(scene);
     }
@@ -23,6 +25,10 @@ public sealed class TestGame : IDisposable
     }
 
     public Dictionary<string, string> Show() => runner.Show();
+
+    public string this[string key] => runner.Show()[key];
+
+    public int Number(string key) => int.Parse(this[key]);
 
     public void Dispose() => File.Delete(prefs);
 }

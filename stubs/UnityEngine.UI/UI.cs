@@ -47,8 +47,9 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
+        float _fillAmount = 1;
         public Sprite sprite;
-        public float fillAmount = 1;
+        public float fillAmount { get => _fillAmount; set => _fillAmount = Mathf.Clamp(value, 0, 1); }
     }
 
     public class Text : Graphic

@@ -108,7 +108,7 @@ namespace UnityEngine
         {
             a %= 360f;
             if (a < 0) a += 360f;
-            return a >= 359.9995f ? 0 : a + 0f;
+            return a >= 359.995f ? 0 : a + 0f;
         }
     }
 
