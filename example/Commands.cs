@@ -145,7 +145,8 @@ namespace Example
             SettingsManager sm = g.settingsManager;
             Dictionary<string, string> s = new Dictionary<string, string>();
             var panels = new[] { ("start", g.startPanel), ("game", g.gamePanel), ("levelCompleted", g.levelCompletedPanel), ("gameOver", g.gameOverPanel), ("settings", g.settingsWindow) };
-            s["panels"] = string.Join(",", panels.Where(p => p.Item2.activeSelf).Select(p => p.Item1));
+            s["panels"] = string.Join(",", panels.Where(p => p.Item2.activeSelf).Select(p => p.Item1)) +
+                (g.colorManager.colorPalettePanel.activeInHierarchy ? ",palette" : "") + (g.colorManager.dropDownMaterial.gameObject.activeInHierarchy ? ",colorSlot" : "");
             s["tab"] = string.Join(",", g.tabPanels.Where(p => p.activeSelf).Select(p => p.name));
             foreach (Text t in g.texts) s["text." + t.name] = t.text;
             s["LEVEL"] = gm.LEVEL.ToString();
@@ -171,7 +172,7 @@ namespace Example
             s["player.z"] = g.player.transform.position.z.ToString("F2");
             s["canShoot"] = g.player.canShoot.ToString();
             CharacterOption character = g.player.transform.Cast<Transform>().Select(t => t.GetComponent<CharacterOption>()).FirstOrDefault(c => c.gameObject.activeSelf);
-            s["character"] = character == null ? "none" : character.name + " " + character.animState + " (" + character.animator.lastTrigger + ")";
+            s["character"] = character == null ? "none" : character.name + " " + character.animState + " (" + character.animator.triggers.LastOrDefault() + ")";
             s["bullet"] = sm.bulletSelectionIndex.ToString();
             s["camera.position"] = g.cameraContainer.position.ToString();
             s["camera.angles"] = g.cameraContainer.localEulerAngles.ToString();
@@ -182,10 +183,11 @@ namespace Example
             s["background"] = cm.bgImage.gameObject.activeSelf ? cm.bgImage.sprite?.name : "custom " + cm.customBgImage.color;
             if ((int)Private(cm, "THEME_INDEX") > 0)
             {
-                s["color.inner1"] = cm.getIcMaterial().color.ToString();
-                s["color.inner2"] = cm.getIc2Material().color.ToString();
-                s["color.outer"] = cm.getDisMaterial().color.ToString();
+                s["color.inner1"] = cm.getIcMaterial().color + " rim " + cm.getIcMaterial().GetColor("_RimColor");
+                s["color.inner2"] = cm.getIc2Material().color + " rim " + cm.getIc2Material().GetColor("_RimColor");
+                s["color.outer"] = cm.getDisMaterial().color + " rim " + cm.getDisMaterial().GetColor("_RimColor");
                 s["color.middle"] = cm.getOrtaMaterial().color.ToString();
+                s["color.picker"] = cm.colorPicker.CurrentColor.ToString();
             }
             s["customTheme"] = Onoff(cm.customThemeToggle.isOn);
             s["customBg"] = Onoff(cm.customBgToggle.isOn);
@@ -193,7 +195,7 @@ namespace Example
             s["road"] = sm.roadSelectionIndex.ToString();
             s["road.mid"] = cm.midCyclinder.GetComponent<MeshRenderer>().sharedMaterial.color.ToString();
             s["road.materials"] = string.Join(" ", new[] { sm.road_1_mat_1, sm.road_1_mat_2, sm.road_3_mat_1, sm.road_3_mat_2, sm.road_4_mat_1, sm.road_4_mat_2, sm.road_5_mat_1, sm.road_5_mat_2 }
-                .Select(m => m.name + ":" + m.color));
+                .Select(m => m.name + ":" + m.color + "/" + m.GetColor("_SSS_Color")));
             s["sound"] = Onoff(PlayerPrefs.GetInt("IS_SOUND_ON", 0) != 0) + " icon=" + g.soundManager.soundRenderer.sprite?.name;
             s["vibration"] = Onoff(PlayerPrefs.GetInt("IS_VIBRATION_ON", 1) != 0) + " icon=" + g.vibrationManager.vibrationRenderer.sprite?.name;
             s["hint"] = g.hint ? "exists" : "destroyed";

@@ -199,7 +199,7 @@ public class ColorManager : MonoBehaviour
         }else if (dropDownMaterial.value == 5)
         {
             Debug.Log("Outer Cyclinder - Rim");
-            colorPicker.CurrentColor = getOrtaMaterial().GetColor("_RimColor");
+            colorPicker.CurrentColor = getDisMaterial().GetColor("_RimColor");
         }else if (dropDownMaterial.value == 6)
         {
             Debug.Log("Bg Color");

@@ -103,6 +103,7 @@ public class GlassBreaker : MonoBehaviour
         
 
         VibrationManager.instance.doVibrate();
+        SoundManager.instance.playSound();
 
         
     }

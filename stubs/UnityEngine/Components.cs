@@ -109,11 +109,11 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public string lastTrigger;
+        public readonly List<string> triggers = new List<string>();
 
         public void SetTrigger(string name)
         {
-            lastTrigger = name;
+            triggers.Add(name);
             Debug.Log("Animator: " + gameObject.name + " -> " + name);
         }
     }
