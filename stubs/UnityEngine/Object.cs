@@ -214,19 +214,13 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            MethodInfo m = Engine.FindMessage(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { null }), methodName);
-        }
-
-        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
-
-        Coroutine StartCoroutine(IEnumerator routine, string methodName)
-        {
             if (!gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
+            MethodInfo m = Engine.FindMessage(GetType(), methodName);
+            IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { null });
             Coroutine c = new Coroutine { owner = this, methodName = methodName, routine = routine };
             Engine.coroutines.Add(c);
             Engine.Advance(c);
