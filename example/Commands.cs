@@ -126,13 +126,8 @@ namespace Example
             }
         }
 
-        static object Private(object target, string member)
-        {
-            Type type = target.GetType();
-            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-            FieldInfo field = type.GetField(member, flags);
-            return field != null ? field.GetValue(target) : type.GetProperty(member, flags).GetValue(target);
-        }
+        static object Private(object target, string field) =>
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 
         static string Onoff(bool on) => on ? "on" : "off";
 

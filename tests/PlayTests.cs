@@ -1,15 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Analytics;
 using Xunit;
 
 public class PlayTests
 {
-    static T Private<T>(object target, string field) =>
-        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-
     [Fact]
     public void ShotsBreakSegmentsScoreLevelAndStoreTheBestScore()
     {
@@ -104,7 +100,7 @@ public class PlayTests
         Assert.Equal("True", game["inGame"]);
         Assert.Equal("1/3", game["stage"]);
         Assert.Equal("0", game["score"]);
-        Assert.Equal(2, Private<int>(game.scene.gameManager, "currentLevelTryCount"));
+        Assert.Equal(2, TestGame.Private<int>(game.scene.gameManager, "currentLevelTryCount"));
     }
 
     [Fact]
@@ -163,7 +159,7 @@ public class PlayTests
         using TestGame game = new TestGame();
         game.Run("wait 4", "click start", "set endless on", "wait 0.1");
         Assert.Equal("1/6", game["stage"]);
-        Assert.Equal(100, Private<List<BlockController>>(game.scene.gameManager, "blockControllerList").Count);
+        Assert.Equal(100, TestGame.Private<List<BlockController>>(game.scene.gameManager, "blockControllerList").Count);
 
         game.Run("set endless off", "wait 0.1");
         Assert.Equal("1/1", game["stage"]);

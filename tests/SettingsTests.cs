@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,8 +7,7 @@ using Xunit;
 public class SettingsTests
 {
     static IEnumerable<BlockController> Rings(TestGame game) =>
-        ((List<BlockController>)typeof(GameManager).GetField("blockControllerList", BindingFlags.Instance | BindingFlags.NonPublic)
-            .GetValue(game.scene.gameManager));
+        TestGame.Private<List<BlockController>>(game.scene.gameManager, "blockControllerList");
 
     [Fact]
     public void TheSettingsWindowShowsOneTabAtATimeAndHoldsFire()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Example;
 
 /// <summary>A fresh example scene on a fresh prefs file, driven by the example's commands.</summary>
@@ -29,6 +30,10 @@ public sealed class TestGame : IDisposable
     public string this[string key] => runner.Show()[key];
 
     public int Number(string key) => int.Parse(this[key]);
+
+    /// <summary>A script's private field, as the inspector's debug view shows it.</summary>
+    public static T Private<T>(object target, string field) =>
+        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 
     public void Dispose() => File.Delete(prefs);
 }
