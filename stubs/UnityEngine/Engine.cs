@@ -62,11 +62,6 @@ namespace UnityEngine
             foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) Wake(go);
         }
 
-        public static void Run(float seconds)
-        {
-            for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) Step();
-        }
-
         public static void Step()
         {
             Time.deltaTime = FrameTime;
