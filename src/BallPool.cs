@@ -71,7 +71,7 @@ public class BallPool : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides every ball and clears its flags without moving any between lists.
+    /// Hides every ball, clears its flags and returns the active ones to the inactive list.
     /// </summary>
     public void deActiveAllBalls()
     {
@@ -89,5 +89,7 @@ public class BallPool : MonoBehaviour
             ball.isMarked = false;
             ball.isGolden = false;
         }
+        inactiveBallList.AddRange(activeBallList);
+        activeBallList.Clear();
     }
 }
