@@ -134,8 +134,14 @@ public class GameManager : MonoBehaviour
     
     public void loadCustomLevel()
     {
-        // Int32.Parse throws on empty or non-numeric text, so nothing below runs for bad input.
-        LEVEL = Int32.Parse(customLevelInputField.text);
+        // Int32.Parse throws on empty or non-numeric text and a level below 1 returns, so nothing
+        // below runs for bad input.
+        int customLevel = Int32.Parse(customLevelInputField.text);
+        if (customLevel < 1)
+        {
+            return;
+        }
+        LEVEL = customLevel;
         
         shouldFanFirstInnerCircle = false;
         score = 0;

@@ -36,6 +36,7 @@ public class PlayTests
         using TestGame game = new TestGame(storedPrefs: "LEVEL=2");
         game.Run("wait 4", "click start", "hold 3.4");
         Assert.Equal("2/2", game["stage"]);
+        Assert.Empty(game.scene.ballPool.activeBallList);
         Assert.Equal("False", game["canShoot"]);
         Assert.Equal(11.7f, game.scene.gameManager.getCurrentBlockController().transform.position.z, 3);
 
@@ -176,7 +177,7 @@ public class PlayTests
         Assert.Equal("1/3", game["stage"]);
         Assert.Equal("", game.scene.inputFields["level"].text);
 
-        game.Run("set level abc", "set level", "wait 0.1");
+        game.Run("set level abc", "set level", "set level 0", "wait 0.1");
         Assert.Equal("3", game["LEVEL"]);
         Assert.Equal("1/3", game["stage"]);
         Assert.Equal("True", game["inGame"]);
