@@ -202,9 +202,9 @@ namespace Example
             return gb.gameObject;
         }
 
-        static LevelController LoadLevels(string file)
+        static LevelData LoadLevels(string file)
         {
-            LevelController levels = ScriptableObject.CreateInstance<LevelController>();
+            LevelData levels = ScriptableObject.CreateInstance<LevelData>();
             JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Levels", file)), levels);
             return levels;
         }

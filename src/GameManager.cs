@@ -15,9 +15,9 @@ public class GameManager : MonoBehaviour
 {
     public static GameManager instance;
 
-    public LevelController levelController_1;
-    public LevelController levelController_2;
-    LevelController levelControllerToUse;
+    public LevelData levelController_1;
+    public LevelData levelController_2;
+    LevelData levelControllerToUse;
 
     public GameObject blockControllPrefab;
     public GameObject startPanel;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// The asset menu entry creates this list of levels. Each level holds stages in play order.
 /// </summary>
 [CreateAssetMenu(fileName = "LevelData", menuName = "MyObjects/LevelData")]
-public class LevelController : ScriptableObject
+public class LevelData : ScriptableObject
 {
     public List<LevelInfo> levels;
 }
