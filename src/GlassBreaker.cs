@@ -8,8 +8,7 @@ public class GlassBreaker : MonoBehaviour
 
     public void startBreaking(Blocks blocks, Ball ball)
     {
-        // Only the position depends on blocks here; the material choice further down reads
-        // blocks.remainingLife without a check.
+        // Without blocks the glass keeps its position and the shards take the first material.
         if (blocks != null) {
             transform.position = blocks.transform.position;
         }
@@ -67,7 +66,7 @@ public class GlassBreaker : MonoBehaviour
 
         // Even remaining life picks one material and odd picks the other, so the shards match the
         // block's current colour phase. Every variant is recoloured, not just the active one.
-        Material aa = blocks.remainingLife % 2 == 0 ? ColorManager.instance.getIcMaterial() : ColorManager.instance.getIc2Material();      
+        Material aa = blocks == null || blocks.remainingLife % 2 == 0 ? ColorManager.instance.getIcMaterial() : ColorManager.instance.getIc2Material();      
         foreach (Transform child in part1.transform)
         {
             child.GetComponent<MeshRenderer>().material = aa;
