@@ -85,7 +85,7 @@ public class BlockController : MonoBehaviour
                 outerCircle.transform.GetChild(i).gameObject.SetActive(true);
                 // Each open guard segment adds 15, so the average is 15 whenever any are open and
                 // 0 otherwise; it is passed as the outer ring's start angle.
-                calculatedAverageDegree += (15f);
+                calculatedAverageDegree += 15f;
                 preAverageCount += 1;
             }
         }
@@ -117,7 +117,7 @@ public class BlockController : MonoBehaviour
         // A zero outerCircleSpeed falls back to the inner ring speed.
         outerCircle.StartRotation(stageInfo.outerCircleSpeed != 0 ? stageInfo.outerCircleSpeed : stageInfo.innerCircleSpeed,
                                     stageInfo.outerCircleMovementType,
-                                    preAverageCount == 0 ? toTurnDegree : calculatedAverageDegree / (float)preAverageCount);
+                                    preAverageCount == 0 ? toTurnDegree : calculatedAverageDegree / preAverageCount);
 
     }
 
@@ -140,7 +140,7 @@ public class BlockController : MonoBehaviour
         Material newMat = ColorManager.instance.getIcMaterial();
         if (!innerCircle.isCw)
         {
-            if (GameManager.instance.getCurrentBlockController().innerCircle.transform.transform.childCount % 2 == 0)
+            if (GameManager.instance.getCurrentBlockController().innerCircle.transform.childCount % 2 == 0)
             {
                 newMat = ColorManager.instance.getIc2Material();
             }
@@ -148,7 +148,7 @@ public class BlockController : MonoBehaviour
         else
         {
             newMat = ColorManager.instance.getIc2Material();
-            if (GameManager.instance.getCurrentBlockController().innerCircle.transform.transform.childCount % 2 == 1)
+            if (GameManager.instance.getCurrentBlockController().innerCircle.transform.childCount % 2 == 1)
             {
                 newMat = ColorManager.instance.getIcMaterial();
             }

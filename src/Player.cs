@@ -171,7 +171,6 @@ public class Player : MonoBehaviour
                         if (PowerRocketManager.instance.isInPerfecMode)
                         {                            
                             RectTransform r = PowerRocketManager.instance.powerContainer.GetComponent<RectTransform>();
-                            Vector2 clickedPos = new Vector2(inputPosition.x / Screen.width, inputPosition.y / Screen.height);
 
                             Vector3 localMousePosition = r.InverseTransformPoint(Input.mousePosition);
                             // The burst only fires when the tap lands inside the power button's
@@ -283,8 +282,6 @@ public class Player : MonoBehaviour
         playFlyAnim();
 
 
-        float yPosition = transform.position.y;
-        float zPosition = transform.position.z;
         DOTween.Kill(transform);
         // The level-end flight climbs 2.2 and advances 5. That takes about 1.1 s in Y and 0.77 s
         // in Z, so Y finishes last.

@@ -22,7 +22,7 @@ public class SoundManager : MonoBehaviour {
     {
         get
         {
-            return PlayerPrefs.GetInt("IS_SOUND_ON", 0) == 0 ? false : true;
+            return PlayerPrefs.GetInt("IS_SOUND_ON", 0) != 0;
         }
         set
         {

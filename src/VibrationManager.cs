@@ -16,7 +16,7 @@ public class VibrationManager : MonoBehaviour {
     {
         get
         {
-            return PlayerPrefs.GetInt("IS_VIBRATION_ON", 1) == 0 ? false : true;
+            return PlayerPrefs.GetInt("IS_VIBRATION_ON", 1) != 0;
         }
         set
         {
