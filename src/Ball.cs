@@ -54,8 +54,8 @@ public class Ball : MonoBehaviour
         if (col.tag == "disSilindir")
         {
             // Guard segments sit one level deeper, so the ring is found through the grandparent.
-            Blocks parrentBlock = col.GetComponent<Transform>().parent.GetComponent<Blocks>();
-            parentBlock = parrentBlock.transform.parent.GetChild(0).GetComponent<Blocks>();
+            Blocks guardBlock = col.GetComponent<Transform>().parent.GetComponent<Blocks>();
+            parentBlock = guardBlock.transform.parent.GetChild(0).GetComponent<Blocks>();
             // A golden ball breaks the ring instead of ending the run.
             if (isGolden)
             {
@@ -74,7 +74,7 @@ public class Ball : MonoBehaviour
                 // whatever the incoming speed.
                 GetComponent<Rigidbody>().velocity = Vector3.zero;
                 GetComponent<Rigidbody>().AddForce(new Vector3(Random.Range(-2, 2), 0, -5), ForceMode.Impulse);
-                GameManager.instance.gameOver(parrentBlock, this);
+                GameManager.instance.gameOver(guardBlock, this);
                 return;
             }
         }

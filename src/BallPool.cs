@@ -49,11 +49,11 @@ public class BallPool : MonoBehaviour
 
         GameObject go = Instantiate(ballPrefab, new Vector3(9999, 9999f, 0), Quaternion.identity);
         go.SetActive(false);
-        Ball x = go.GetComponent<Ball>();
-        x.isMarked = false;
-        x.isGolden = false;
-        activeBallList.Add(x);
-        return x;
+        Ball newBall = go.GetComponent<Ball>();
+        newBall.isMarked = false;
+        newBall.isGolden = false;
+        activeBallList.Add(newBall);
+        return newBall;
     }
 
     /// <summary>

@@ -37,8 +37,8 @@ public class BlockController : MonoBehaviour
         // remainingLife counts only the segments left open, so a stage ends when the last of them
         // is broken.
         innerCircle.remainingLife = 0;
-        innerCircle.setStangeInfo(stageInfo);
-        outerCircle.setStangeInfo(stageInfo);
+        innerCircle.setStageInfo(stageInfo);
+        outerCircle.setStageInfo(stageInfo);
         for (int i = 0; i < innerCircle.transform.childCount; i++)
         {
             bool isActive = !stageInfo.innerCircle_blockToBeClosedIndexes.Contains(i);

@@ -32,7 +32,7 @@ public class Blocks : MonoBehaviour
         _transform = GetComponent<Transform>();
     }
 
-    public void setStangeInfo(StageInfo stageInfo)
+    public void setStageInfo(StageInfo stageInfo)
     {
         this.stageInfo = stageInfo;
     }
@@ -235,8 +235,8 @@ public class Blocks : MonoBehaviour
         }
 
         // Picks the reveal direction at random.
-        int isRandom = UnityEngine.Random.Range(0, 2);
-        if (isRandom == 0)
+        int revealDirection = UnityEngine.Random.Range(0, 2);
+        if (revealDirection == 0)
         {
             for (int i = 0; i < 36; i++)
             {

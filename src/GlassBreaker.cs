@@ -26,9 +26,9 @@ public class GlassBreaker : MonoBehaviour
         initialPos8 = part8.transform.localPosition;
 
 
-        // The int overload of Random.Range excludes its upper bound, so ee is 1 to 8 and exactly
-        // one of the eight shatter variants is shown.
-        int ee = UnityEngine.Random.Range(1,9);
+        // The int overload of Random.Range excludes its upper bound, so variant is 1 to 8 and
+        // exactly one of the eight shatter variants is shown.
+        int variant = UnityEngine.Random.Range(1,9);
         part1.SetActive(false);
         part2.SetActive(false);
         part3.SetActive(false);
@@ -37,7 +37,7 @@ public class GlassBreaker : MonoBehaviour
         part6.SetActive(false);
         part7.SetActive(false);
         part8.SetActive(false);
-        switch(ee){
+        switch(variant){
             case 1:
                 part1.SetActive(true);
             break;
@@ -66,38 +66,38 @@ public class GlassBreaker : MonoBehaviour
 
         // Even remaining life picks one material and odd picks the other, so the shards match the
         // block's current colour phase. Every variant is recoloured, not just the active one.
-        Material aa = blocks == null || blocks.remainingLife % 2 == 0 ? ColorManager.instance.getIcMaterial() : ColorManager.instance.getIc2Material();      
+        Material shardMaterial = blocks == null || blocks.remainingLife % 2 == 0 ? ColorManager.instance.getIcMaterial() : ColorManager.instance.getIc2Material();      
         foreach (Transform child in part1.transform)
         {
-            child.GetComponent<MeshRenderer>().material = aa;
+            child.GetComponent<MeshRenderer>().material = shardMaterial;
         }
         foreach (Transform child in part2.transform)
         {
-            child.GetComponent<MeshRenderer>().material = aa;
+            child.GetComponent<MeshRenderer>().material = shardMaterial;
         }
         foreach (Transform child in part3.transform)
         {
-            child.GetComponent<MeshRenderer>().material = aa;
+            child.GetComponent<MeshRenderer>().material = shardMaterial;
         }
         foreach (Transform child in part4.transform)
         {
-            child.GetComponent<MeshRenderer>().material = aa;
+            child.GetComponent<MeshRenderer>().material = shardMaterial;
         }
         foreach (Transform child in part5.transform)
         {
-            child.GetComponent<MeshRenderer>().material = aa;
+            child.GetComponent<MeshRenderer>().material = shardMaterial;
         }
         foreach (Transform child in part6.transform)
         {
-            child.GetComponent<MeshRenderer>().material = aa;
+            child.GetComponent<MeshRenderer>().material = shardMaterial;
         }
         foreach (Transform child in part7.transform)
         {
-            child.GetComponent<MeshRenderer>().material = aa;
+            child.GetComponent<MeshRenderer>().material = shardMaterial;
         }
         foreach (Transform child in part8.transform)
         {
-            child.GetComponent<MeshRenderer>().material = aa;
+            child.GetComponent<MeshRenderer>().material = shardMaterial;
         }
         
 

@@ -70,11 +70,11 @@ public class Player : MonoBehaviour
     {
         // Only the first active child is treated as the current character. characterChanged keeps
         // exactly one child active when charIndex is in range.
-        foreach (Transform tt in transform)
+        foreach (Transform character in transform)
         {
-            if (tt.gameObject.activeInHierarchy)
+            if (character.gameObject.activeInHierarchy)
             {
-                tt.GetComponent<CharacterOption>().PlayIdleAnim();
+                character.GetComponent<CharacterOption>().PlayIdleAnim();
                 break;
             }
         }
@@ -82,11 +82,11 @@ public class Player : MonoBehaviour
 
     public void playFireAnim()
     {
-        foreach (Transform tt in transform)
+        foreach (Transform character in transform)
         {
-            if (tt.gameObject.activeInHierarchy)
+            if (character.gameObject.activeInHierarchy)
             {
-                tt.GetComponent<CharacterOption>().PlayFireAnim();
+                character.GetComponent<CharacterOption>().PlayFireAnim();
                 break;
             }
         }
@@ -94,11 +94,11 @@ public class Player : MonoBehaviour
 
     public void playFlyAnim()
     {
-        foreach (Transform tt in transform)
+        foreach (Transform character in transform)
         {
-            if (tt.gameObject.activeInHierarchy)
+            if (character.gameObject.activeInHierarchy)
             {
-                tt.GetComponent<CharacterOption>().PlayFlyAnim();
+                character.GetComponent<CharacterOption>().PlayFlyAnim();
                 break;
             }
         }
